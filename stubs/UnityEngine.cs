@@ -287,7 +287,8 @@ public static class Engine
         }
     }
 
-    // One frame; true when it ended in a scene load.
+    // One frame, in Unity's order: Start, physics, Update, coroutines; true when it ended in a
+    // scene load.
     public static bool Frame(float deltaTime)
     {
         Time.deltaTime = deltaTime;
@@ -298,6 +299,11 @@ public static class Engine
             behaviour.started = true;
             Send(behaviour, "Start");
         }
+        foreach (var body in Components<Rigidbody2D>())
+        {
+            body.transform.position += (Vector3)(body.velocity * deltaTime);
+        }
+        Triggers();
         behaviours.ForEach(b => Send(b, "Update"));
         foreach (var due in routines.Where(r => r.due <= time + 1e-6).ToList())
         {
@@ -307,11 +313,6 @@ public static class Engine
                 Resume(due.owner, due.routine);
             }
         }
-        foreach (var body in Components<Rigidbody2D>())
-        {
-            body.transform.position += (Vector3)(body.velocity * deltaTime);
-        }
-        Triggers();
         int scene = SceneManager.pending;
         SceneManager.pending = -1;
         if (scene < 0)
