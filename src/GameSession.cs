@@ -15,9 +15,8 @@ public class GameSession : MonoBehaviour
             // Every 10 seconds balls get 0.2 faster and spawn 0.2 s sooner, e.g. after 50 s: speed
             // 6, interval 1.
             cannonBallSpeed += 0.2f;
-            // Nothing clamps this, so after 100 s the interval reaches zero or below and spawners
-            // fire every frame.
-            spawnTimer -= 0.2f;
+            // The interval stops at 0.2 s, so spawners never fire every frame.
+            spawnTimer = Mathf.Max(spawnTimer - 0.2f, 0.2f);
             nextDifficultyTimer = 10;
         }
     }

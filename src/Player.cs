@@ -70,7 +70,8 @@ public class Player : MonoBehaviour
 
     public void Move(InputAction.CallbackContext context)
     {
-        // Input during a dash is ignored so it cannot overwrite the dash velocity.
+        rawInput = context.ReadValue<Vector2>();
+        // Input during a dash waits for its end so it cannot overwrite the dash velocity.
         if (isDashing)
         {
             return;
@@ -78,7 +79,6 @@ public class Player : MonoBehaviour
 
         if (context.performed)
         {
-            rawInput = context.ReadValue<Vector2>();
             rb2d.velocity = new Vector2(rawInput.x, rawInput.y) * moveSpeed;
 
             if (Mathf.Abs(rb2d.velocity.x) > Mathf.Epsilon)
@@ -99,6 +99,7 @@ public class Player : MonoBehaviour
         else if (context.canceled)
         {
             rb2d.velocity = Vector2.zero;
+            anim.SetBool("IsRunning", false);
         }
     }
 
@@ -123,7 +124,9 @@ public class Player : MonoBehaviour
         // Dash lasts 0.02 s at 20 units/s, about 0.4 units of travel.
         yield return new WaitForSeconds(dashingTime);
 
-        // Velocity is not reset here, so the player keeps dash speed until the next input.
+        // The dash ends at the run speed of the stick held now.
+        rb2d.velocity = rawInput * moveSpeed;
+        anim.SetBool("IsRunning", rawInput.x != 0);
         isDashing = false;
         tr.emitting = false;
 

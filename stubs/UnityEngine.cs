@@ -197,6 +197,7 @@ public static class Mathf
     public static float Abs(float f) => Math.Abs(f);
     public static float Sign(float f) => f >= 0 ? 1 : -1;
     public static float Round(float f) => (float)Math.Round(f);
+    public static float Max(float a, float b) => Math.Max(a, b);
 }
 
 public enum ForceMode2D

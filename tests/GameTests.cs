@@ -46,12 +46,13 @@ public class GameTests
     [Fact]
     public void DashGoesTwentyTimesTheLastStickThenCoolsDown()
     {
-        Assert.Contains("vel (20.00, 0.00)", Play("play", "move 1 0", "dash", "move 1 1"));
+        Assert.Contains("vel (20.00, 0.00)", Play("play", "move 1 0", "dash", "move 0.5 0"));
         Assert.True(Find<TrailRenderer>().emitting);
-        Play("wait 0.02");
+        Assert.Contains("vel (3.00, 0.00)", Play("wait 0.02"));
         Assert.False(Find<TrailRenderer>().emitting);
         Assert.Contains("vel (6.00, 0.00)", Play("wait 0.9", "move 1 0", "dash"));
         Assert.Contains("vel (20.00, 0.00)", Play("wait 0.2", "dash"));
+        Assert.Contains("vel (0.00, 0.00)", Play("stop", "wait 0.02"));
     }
 
     [Fact]
