@@ -3,7 +3,7 @@ using Cinemachine;
 
 public class CameraShakeManager : MonoBehaviour
 {
-    private float globaleShakeForce = 1f;
+    private float globalShakeForce = 1f;
     public static CameraShakeManager instance;
 
     private void Awake()
@@ -18,6 +18,6 @@ public class CameraShakeManager : MonoBehaviour
     public void CameraShake(CinemachineImpulseSource impulseSource)
     {
         // Every hit shakes with the same fixed force, whatever impulse source is passed in.
-        impulseSource.GenerateImpulseWithForce(globaleShakeForce);
+        impulseSource.GenerateImpulseWithForce(globalShakeForce);
     }
 }
