@@ -22,7 +22,7 @@ public class BottomSpawner : MonoBehaviour
             // Random.Range with ints excludes the max, so x is a whole number from -9 to 9; the
             // ball spawns below the screen.
             Vector2 spawnPos = new Vector2(Random.Range(-9, 10), -4.5f);
-            GameObject cannonBall = Instantiate(cannonBallPrefab, spawnPos, Quaternion.identity);
+            Instantiate(cannonBallPrefab, spawnPos, Quaternion.identity);
             // Reread every spawn so the shrinking spawnTimer from GameSession applies to the next
             // shot.
             timer = GameObject.FindObjectOfType<GameSession>().spawnTimer;

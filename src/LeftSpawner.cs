@@ -21,7 +21,7 @@ public class LeftSpawner : MonoBehaviour
         {
             // Integer Random.Range gives y from -4 to 4 at the left edge.
             Vector2 spawnPos = new Vector2(-8, Random.Range(-4, 5));
-            GameObject cannonBall = Instantiate(cannonBallPrefab, spawnPos, Quaternion.identity);
+            Instantiate(cannonBallPrefab, spawnPos, Quaternion.identity);
             timer = GameObject.FindObjectOfType<GameSession>().spawnTimer;
         }
     }

@@ -21,7 +21,7 @@ public class TopSpawner : MonoBehaviour
         {
             // Integer x from -9 to 9 along the top edge.
             Vector2 spawnPos = new Vector2(Random.Range(-9, 10), 4.5f);
-            GameObject cannonBall = Instantiate(cannonBallPrefab, spawnPos, Quaternion.identity);
+            Instantiate(cannonBallPrefab, spawnPos, Quaternion.identity);
             timer = GameObject.FindObjectOfType<GameSession>().spawnTimer;
         }
     }
