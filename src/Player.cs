@@ -79,7 +79,7 @@ public class Player : MonoBehaviour
 
         if (context.performed)
         {
-            rb2d.velocity = new Vector2(rawInput.x, rawInput.y) * moveSpeed;
+            rb2d.velocity = rawInput * moveSpeed;
 
             if (Mathf.Abs(rb2d.velocity.x) > Mathf.Epsilon)
             {
@@ -119,7 +119,7 @@ public class Player : MonoBehaviour
         tr.emitting = true;
         // Dash uses the last held direction, not current input, so a dash after release still
         // moves.
-        rb2d.velocity = new Vector2(lastInput.x, lastInput.y) * dashSpeed;
+        rb2d.velocity = lastInput * dashSpeed;
 
         // Dash lasts 0.02 s at 20 units/s, about 0.4 units of travel.
         yield return new WaitForSeconds(dashingTime);
