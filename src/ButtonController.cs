@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Windows;
 using UnityEngine.SceneManagement;
 
 public class ButtonController : MonoBehaviour

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement and .Windows, the Input System, Cinemachine and
-// TextMesh Pro: not Unity, only what src/ calls, and the host's scenes and Press.
+// Stand-in for UnityEngine.SceneManagement, the Input System, Cinemachine and TextMesh Pro:
+// not Unity, only what src/ calls, and the host's scenes and Press.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,10 +16,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
         public static void LoadSceneAsync(int sceneBuildIndex) => pending = sceneBuildIndex;
     }
-}
-
-namespace UnityEngine.Windows
-{
 }
 
 namespace UnityEngine.InputSystem
