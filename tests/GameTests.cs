@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 // The engine's state is static.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// A test a job, through the example's scenes and commands.
+// A test a feature, through the example's scenes and commands.
 public class GameTests
 {
     readonly StringWriter console = new();
