@@ -77,19 +77,7 @@ public class Player : MonoBehaviour
 
         if (context.performed)
         {
-            rb2d.velocity = rawInput * moveSpeed;
-
-            if (Mathf.Abs(rb2d.velocity.x) > Mathf.Epsilon)
-            {
-                // Flips the sprite to face the horizontal direction; pure vertical input keeps the
-                // last facing.
-                transform.localScale = new Vector2(Mathf.Sign(rb2d.velocity.x), 1);
-                anim.SetBool("IsRunning", true);
-            }
-            else
-            {
-                anim.SetBool("IsRunning", false);
-            }
+            Run();
 
             // Remembered for the dash; dashing before any input gives zero velocity.
             lastInput = rawInput;
@@ -97,6 +85,24 @@ public class Player : MonoBehaviour
         else if (context.canceled)
         {
             rb2d.velocity = Vector2.zero;
+            anim.SetBool("IsRunning", false);
+        }
+    }
+
+    // Runs at the speed of the stick held now, facing its horizontal direction.
+    void Run()
+    {
+        rb2d.velocity = rawInput * moveSpeed;
+
+        if (Mathf.Abs(rb2d.velocity.x) > Mathf.Epsilon)
+        {
+            // Flips the sprite to face the horizontal direction; pure vertical input keeps the
+            // last facing.
+            transform.localScale = new Vector2(Mathf.Sign(rb2d.velocity.x), 1);
+            anim.SetBool("IsRunning", true);
+        }
+        else
+        {
             anim.SetBool("IsRunning", false);
         }
     }
@@ -122,9 +128,8 @@ public class Player : MonoBehaviour
         // Dash lasts 0.02 s at 20 units/s, about 0.4 units of travel.
         yield return new WaitForSeconds(dashingTime);
 
-        // The dash ends at the run speed of the stick held now.
-        rb2d.velocity = rawInput * moveSpeed;
-        anim.SetBool("IsRunning", rawInput.x != 0);
+        // The dash ends in a run with the stick held now.
+        Run();
         isDashing = false;
         tr.emitting = false;
 

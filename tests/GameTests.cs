@@ -53,6 +53,7 @@ public class GameTests
         Assert.Contains("vel (6.00, 0.00)", Play("wait 0.9", "move 1 0", "dash"));
         Assert.Contains("vel (20.00, 0.00)", Play("wait 0.2", "dash"));
         Assert.Contains("vel (0.00, 0.00)", Play("stop", "wait 0.02"));
+        Assert.Contains("vel (-6.00, 0.00) facing left", Play("wait 1", "move 1 0", "dash", "move -1 0", "wait 0.02"));
     }
 
     [Fact]
